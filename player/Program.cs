@@ -24,7 +24,7 @@ public static class Program
     // One command; input is handled inside a frame, so one frame runs after it.
     public static void Run(string line)
     {
-        string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         string command = words.Length > 0 ? words[0] : "";
         string arg = words.Length > 1 ? words[1] : null;
         GameObject target;
@@ -52,7 +52,8 @@ public static class Program
                 foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(new PointerEventData());
                 break;
             case "call":
-                if (!Call(arg, words.Length > 2 ? words[2] : null)) return;
+                words = (arg ?? "").Split(new[] { ' ' }, 2);
+                if (!Call(words[0], words.Length > 1 ? words[1] : null)) return;
                 break;
             default:
                 Console.WriteLine("commands: wait SECONDS | tap | click PATH | call CLASS.METHOD [ARG] | show [PATH] | quit");
