@@ -54,7 +54,7 @@ public class PlayerController : MonoBehaviour
     [HideInInspector] public bool IsFatSkill;
 
     [HideInInspector] public bool IsOnce01 = true;
-    private bool IsBuyLife = true;
+    private bool IsBuyLife = false;
     /// <summary>
     /// 粒子
     /// </summary>
