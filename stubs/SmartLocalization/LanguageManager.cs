@@ -35,12 +35,6 @@ namespace SmartLocalization
         public void ChangeLanguage(string language)
         {
             TextAsset file = Resources.Load("Localization/" + language) as TextAsset;
-            if (file == null)
-            {
-                Debug.LogError("no language file: Localization/" + language);
-                return;
-            }
-
             texts.Clear();
             foreach (string line in file.text.Split('\n'))
             {
@@ -52,16 +46,12 @@ namespace SmartLocalization
             }
         }
 
-        //取一个键的文字; 没有这个键时返回键本身
+        //取一个键的文字; 没有这个键时返回 null
         public string GetTextValue(string key)
         {
             string text;
-            if (texts.TryGetValue(key, out text))
-            {
-                return text;
-            }
-            Debug.LogError("no text for key: " + key);
-            return key;
+            texts.TryGetValue(key, out text);
+            return text;
         }
     }
 }

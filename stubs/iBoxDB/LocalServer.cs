@@ -76,15 +76,7 @@ namespace iBoxDB.LocalServer
             this.path = path;
             this.keys = new Dictionary<string, string>(keys);
 
-            data = null;
-            if (File.Exists(path))
-            {
-                data = JsonNode.Parse(File.ReadAllText(path)) as JsonObject;
-            }
-            if (data == null)
-            {
-                data = new JsonObject();
-            }
+            data = File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)).AsObject() : new JsonObject();
         }
 
         //插入一条记录; 主键已存在时返回 false
@@ -103,12 +95,10 @@ namespace iBoxDB.LocalServer
             return true;
         }
 
-        //按主键替换记录; 有一个主键没有保存过就什么都不改, 返回 false
+        //按主键替换记录; 主键没有保存过时返回 false
         public bool Update<V>(string table, params V[] records)
         {
             JsonObject stored = Table(table);
-            List<KeyValuePair<string, JsonObject>> changes = new List<KeyValuePair<string, JsonObject>>();
-
             foreach (V record in records)
             {
                 JsonObject obj = JsonSerializer.SerializeToNode(record, options).AsObject();
@@ -117,12 +107,7 @@ namespace iBoxDB.LocalServer
                 {
                     return false;
                 }
-                changes.Add(new KeyValuePair<string, JsonObject>(key, obj));
-            }
-
-            foreach (KeyValuePair<string, JsonObject> change in changes)
-            {
-                stored[change.Key] = change.Value;
+                stored[key] = obj;
             }
             Save();
             return true;
@@ -144,10 +129,6 @@ namespace iBoxDB.LocalServer
 
         JsonObject Table(string table)
         {
-            if (!keys.ContainsKey(table))
-            {
-                throw new InvalidOperationException("table not ensured: " + table);
-            }
             JsonObject stored = data[table] as JsonObject;
             if (stored == null)
             {
@@ -171,12 +152,10 @@ namespace iBoxDB.LocalServer
             return key.ToJsonString();
         }
 
-        //整个数据库写回文件 (先写临时文件再替换)
+        //整个数据库写回文件
         void Save()
         {
-            string temp = path + ".tmp";
-            File.WriteAllText(temp, data.ToJsonString(fileOptions));
-            File.Move(temp, path, true);
+            File.WriteAllText(path, data.ToJsonString(fileOptions));
         }
     }
 }
