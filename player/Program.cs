@@ -62,20 +62,21 @@ public static class Program
         Engine.RunFrames(1);
     }
 
-    // A button's On Click entry: a public method of the scene's CLASS component, with one argument.
+    // A button's On Click entry: a public method of the scene's CLASS component, with one argument;
+    // any further parameters take their defaults.
     static bool Call(string name, string arg)
     {
         string[] parts = (name ?? "").Split('.');
         Type type = parts.Length == 2 ? typeof(LevelUI).Assembly.GetType(parts[0]) : null;
         UnityEngine.Object target = type == null ? null : UnityEngine.Object.FindObjectOfType(type);
         MethodInfo method = target == null ? null : type.GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance);
-        if (method == null || method.GetParameters().Length > 1)
+        ParameterInfo[] ps = method == null ? null : method.GetParameters();
+        if (method == null || (ps.Length > 1 && !ps[1].IsOptional))
         {
             Console.WriteLine("no method to call: " + name);
             return false;
         }
-        ParameterInfo[] ps = method.GetParameters();
-        method.Invoke(target, ps.Length == 0 ? null : new[] { Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) });
+        method.Invoke(target, Array.ConvertAll(ps, p => p.Position == 0 ? Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue));
         return true;
     }
 
