@@ -26,6 +26,7 @@ public class PlayTests : SceneTest
         Launch();
         Assert.Equal("7", TextAt("LevelUI/HighScoreMain"));
         Assert.Contains("[audio] music musicBG01", Run("call LevelUI.ReTurn", "wait 0.1"));
+        Assert.Equal(1, Count<RunWithEveryWhere>());
         Assert.Equal(1, Count<DateBase>());
         Assert.Equal(1, Count<AudioController>());
         Assert.Equal("Frog Prince", TextAt("HeroUI/FrogPrice"));
@@ -263,7 +264,7 @@ public class PlayTests : SceneTest
         Assert.True(monster == null);
         Assert.Equal(10, Hero.Life);
         Run("wait 1.5");
-        Assert.True(Body.velocity.y < 25);
+        Assert.True(Body.velocity.y < 20);
         Run("wait 2.5");
         Assert.Equal(0, At("LevelUI/SkillStateSeductive").localScale.x, 2);
     }
@@ -316,7 +317,7 @@ public class PlayTests : SceneTest
     [Fact]
     public void FirstDeathOffersAContinueForAHundredCoins()
     {
-        Save("gold", 120);
+        Save("gold", 220);
         Run("call LevelUI.GameStart", "wait 1");
         Hero.Life = 0;
         Run("wait 0.5");
@@ -324,7 +325,7 @@ public class PlayTests : SceneTest
         Assert.Equal("Spend 100 coins to continue?", TextAt("LevelUI/BuyLifeText"));
         Assert.Equal(1, At("LevelUI/BuyLifePanel").localScale.x, 2);
         Run("call LevelUI.SubmitBuyLife");
-        Assert.Equal(20, Saved("gold").Int);
+        Assert.Equal(120, Saved("gold").Int);
         Assert.Equal(1, Hero.Life);
         Assert.True(Body.velocity.y > 24);
         Hero.Life = 0;
