@@ -27,7 +27,8 @@ public static class Level
         clouds = new[] { Sprite(Asset("cloud", "Untagged")) };
         monsters = new[] { Monster(MonsterController.MonsterType.shieldSoldier), Monster(MonsterController.MonsterType.master), Monster(MonsterController.MonsterType.throwSoldier) };
         princesses = new[] { Pickup("princess_lovely", "princess"), Pickup("princess_seductive", "princess"), Pickup("princess_fat", "princess") };
-        golds = new[] { Pickup("gold", "gold") };
+        // The pick-ups that EndLessMap scatters: gold and flowers, which PlayerController collects.
+        golds = new[] { Pickup("gold", "gold"), Pickup("flower", "flower") };
 
         GameObject tips = Engine.MakeAsset(new GameObject("Tips", typeof(RectTransform)));
         GameObject bg = new GameObject("bg", typeof(RectTransform), typeof(Image));

@@ -154,10 +154,7 @@ public class PlayTests : SceneTest
         Run("wait 0.1");
         Assert.Equal(1, Golbal.RewardGold);
         Assert.True(gold == null);
-        GameObject flower = new GameObject("flower");
-        flower.tag = "flower";
-        flower.AddComponent<BoxCollider2D>().isTrigger = true;
-        flower.transform.position = Hero.transform.position;
+        Put("flower", Hero.transform.position.x, p.y);
         Run("wait 0.1");
         Assert.Equal(1, Golbal.RewardFlower);
         Hero.IsFatSkill = true;
