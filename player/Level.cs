@@ -51,9 +51,10 @@ public static class Level
         GameObject cam = new GameObject("Main Camera", typeof(Camera), typeof(CameraFollow));
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0, 0, -10);
-        GameObject deadLine = Child(cam, "DeadLine", "deadLine", 0, -7);
+        GameObject deadLine = Trigger("DeadLine", "deadLine", 20, 0.5f);
+        deadLine.transform.parent = cam.transform;
+        deadLine.transform.localPosition = new Vector3(0, -7, 0);
         deadLine.AddComponent<DeadLine>();
-        Box(deadLine, 20, 0.5f, true);
 
         LevelManager manager = new GameObject("LevelManager", typeof(TipsManager), typeof(IOS_GameCenter)).AddComponent<LevelManager>();
         manager.HeroFrog = heroFrog;
@@ -77,12 +78,10 @@ public static class Level
         map.nextPosition_princess = new Vector3(1.5f, 5.5f, 0);
         map.nextPositon_gold = new Vector3(-1, 3.6f, 0);
 
-        // The corner triggers ride on the camera, so they stand beside the hero at every height.
+        // The corner triggers are tall enough to stand beside the hero and the monsters at every height.
         Corner corner = new GameObject("Corner").AddComponent<Corner>();
-        corner.LeftCorner = Child(cam, "LeftCorner", "corner", 0, 0).transform;
-        corner.RightCorner = Child(cam, "RightCorner", "corner", 0, 0).transform;
-        Box(corner.LeftCorner.gameObject, 0.2f, 40, true);
-        Box(corner.RightCorner.gameObject, 0.2f, 40, true);
+        corner.LeftCorner = Trigger("LeftCorner", "corner", 0.2f, 100000).transform;
+        corner.RightCorner = Trigger("RightCorner", "corner", 0.2f, 100000).transform;
 
         foreach (Type type in new[] { typeof(LevelUI), typeof(HeroUI), typeof(PrincessUI), typeof(ShopUI), typeof(Money), typeof(SoundSetup), typeof(UnityADs) })
         {
@@ -106,13 +105,13 @@ public static class Level
         }
     }
 
-    static GameObject Child(GameObject parent, string name, string tag, float x, float y)
+    // A trigger on a kinematic body, so that it meets objects that have no body of their own.
+    static GameObject Trigger(string name, string tag, float width, float height)
     {
         GameObject go = new GameObject(name);
         go.tag = tag;
-        go.transform.parent = parent.transform;
-        go.transform.localPosition = new Vector3(x, y, 10);
         go.AddComponent<Rigidbody2D>().isKinematic = true;
+        Box(go, width, height, true);
         return go;
     }
 
