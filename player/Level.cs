@@ -87,6 +87,10 @@ public static class Level
         {
             UI(type);
         }
+        // The princess panel's flower count is one Text, which Money and PrincessUI both fill.
+        Money money = UnityEngine.Object.FindObjectOfType<Money>();
+        UnityEngine.Object.Destroy(money.PrincessPanelFlowerText.gameObject);
+        money.PrincessPanelFlowerText = UnityEngine.Object.FindObjectOfType<PrincessUI>().FlowerValueText;
         new GameObject("InputController", typeof(RectTransform), typeof(InputController));
     }
 
@@ -100,6 +104,8 @@ public static class Level
             if (!typeof(Component).IsAssignableFrom(f.FieldType)) continue;
             GameObject child = new GameObject(f.Name, typeof(RectTransform));
             child.transform.parent = root.transform;
+            // The tip panels are hidden until a tip scales them up.
+            if (f.Name == "TipsPanel") child.transform.localScale = Vector3.zero;
             f.SetValue(ui, f.FieldType == typeof(RectTransform) ? child.transform : child.AddComponent(f.FieldType));
             if (f.FieldType == typeof(Toggle)) child.AddComponent<PlaySound>().audioName = "click";
         }

@@ -33,7 +33,9 @@ public static class Program
             case "":
                 return;
             case "wait":
-                Engine.RunSeconds(float.Parse(arg, CultureInfo.InvariantCulture));
+                float seconds;
+                if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) goto default;
+                Engine.RunSeconds(seconds);
                 return;
             case "show":
                 Show(arg);
@@ -71,12 +73,21 @@ public static class Program
         UnityEngine.Object target = type == null ? null : UnityEngine.Object.FindObjectOfType(type);
         MethodInfo method = target == null ? null : type.GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance);
         ParameterInfo[] ps = method == null ? null : method.GetParameters();
-        if (method == null || (ps.Length > 1 && !ps[1].IsOptional))
+        object[] args = null;
+        try
+        {
+            if (method != null && (ps.Length < 2 || ps[1].IsOptional)) args = Array.ConvertAll(ps, p => p.Position == 0 ? Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue);
+        }
+        catch (SystemException)
+        {
+            // a missing or unreadable argument
+        }
+        if (args == null)
         {
             Console.WriteLine("no method to call: " + name);
             return false;
         }
-        method.Invoke(target, Array.ConvertAll(ps, p => p.Position == 0 ? Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue));
+        method.Invoke(target, args);
         return true;
     }
 

@@ -142,7 +142,7 @@ public class ScreenTests : SceneTest
         Assert.Equal("50", TextAt("Money/HeroPanelGOldText"));
         Assert.Equal(20, Saved("flower").Int);
         Assert.Equal("20", TextAt("Money/ShopPanelFlowerText"));
-        Assert.Equal("20", TextAt("Money/PrincessPanelFlowerText"));
+        Assert.Equal("20", TextAt("PrincessUI/FlowerValueText"));
 
         Save("gold", 30);
         Save("flower", 10);
@@ -156,7 +156,7 @@ public class ScreenTests : SceneTest
         Assert.Equal(0, Saved("gold").Int);
         Assert.Equal(0, Saved("flower").Int);
         Assert.Equal("0", TextAt("Money/HeroPanelGOldText"));
-        Assert.Equal("0", TextAt("Money/PrincessPanelFlowerText"));
+        Assert.Equal("0", TextAt("PrincessUI/FlowerValueText"));
 
         Save("gold", 100);
         Assert.True(Find<Money>().IsCanBuyGold(100));
