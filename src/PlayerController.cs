@@ -46,6 +46,7 @@ public class PlayerController : MonoBehaviour
     private int timeLovelySkill;
     private int timeSeductiveSkill;
     private int timeFatSkill;
+    private int lovelySkillTimes;
 
     //技能
     private bool IsLovelySkill;
@@ -183,10 +184,10 @@ public class PlayerController : MonoBehaviour
                     else
                     {
                         // Each absorbed hit also lowers the remaining skill count shown by
-                        // LevelManager. This is the in-memory copy only; the stored value is not
-                        // changed.
-                        timeLovelySkill -= 1;
-                        MonoSingleton<LevelManager>.Instance.SkillStateLovelyUpdate(timeLovelySkill);
+                        // LevelManager. This is this activation's count only; timeLovelySkill and
+                        // the stored value are not changed.
+                        lovelySkillTimes -= 1;
+                        MonoSingleton<LevelManager>.Instance.SkillStateLovelyUpdate(lovelySkillTimes);
                     }
 
                     MonoSingleton<LevelManager>.Instance.MonsterDead(col.gameObject);
@@ -256,8 +257,8 @@ public class PlayerController : MonoBehaviour
                     }
                     else
                     {
-                        timeLovelySkill -= 1;
-                        MonoSingleton<LevelManager>.Instance.SkillStateLovelyUpdate(timeLovelySkill);
+                        lovelySkillTimes -= 1;
+                        MonoSingleton<LevelManager>.Instance.SkillStateLovelyUpdate(lovelySkillTimes);
                     }
 
                 }
@@ -310,6 +311,7 @@ public class PlayerController : MonoBehaviour
                         if (!IsLovelySkill)
                         {
                             IsLovelySkill = true;
+                            lovelySkillTimes = timeLovelySkill;
                             MonoSingleton<LevelManager>.Instance.SkillStateLovelyEnable(timeLovelySkill);
                             HealthCalculation(timeLovelySkill);
                             effectLovelySkill = Instantiate(effect_lovelySKill, TheHero.position, Quaternion.identity) as GameObject;
@@ -326,6 +328,7 @@ public class PlayerController : MonoBehaviour
                         if (IsSeductiveSkill)
                         {
                             StopCoroutine("WaitSeductive");
+                            StopCoroutine("WaitBuyLife");
                             Destroy(effectSeductiveSKill);
                             StartCoroutine("WaitSeductive");
                         }
@@ -370,7 +373,7 @@ public class PlayerController : MonoBehaviour
         Life = 1;
         IsOnce01 = true;
         IsBuyLife = true;
-        StartCoroutine(WaitBuyLife());
+        StartCoroutine("WaitBuyLife");
     }
     private IEnumerator WaitBuyLife() //等待
     {

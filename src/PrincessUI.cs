@@ -34,7 +34,9 @@ public class PrincessUI : MonoBehaviour
 
     public Text FlowerValueText;
     private int flowerValue;
-    private bool isGive;
+    private bool isGiveLovely;
+    private bool isGiveFat;
+    private bool isGiveSeductive;
 
     private GameObject effect_flower;
 
@@ -71,22 +73,22 @@ public class PrincessUI : MonoBehaviour
     #region 给可爱公主送花
     public void GiveFlowerToLovelyStart()
     {
-        isGive = true;
+        isGiveLovely = true;
         // Stopping by name first keeps a second press from running two giving loops at once.
         StopCoroutine("WaitGiveFlowerToLovely");
         StartCoroutine("WaitGiveFlowerToLovely");
     }
     public void GiveFlowerToLovelyEnd()
     {
-        isGive = false;
+        isGiveLovely = false;
     }
     IEnumerator WaitGiveFlowerToLovely()
     {
         
         // While the button is held, one flower is given every 0.1 seconds, re-reading the store
-        // each time so the values stay current. Releasing the button clears isGive and ends the
+        // each time so the values stay current. Releasing the button clears isGiveLovely and ends the
         // loop.
-        while (isGive)
+        while (isGiveLovely)
         {
             int _levelID = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_lovely_level_ID").Int;
             // Level 15 is the cap. At 15 or above, only the full-level tip is shown and no flower
@@ -146,17 +148,17 @@ public class PrincessUI : MonoBehaviour
     #region 给胖公主送花
     public void GiveFlowerToFatStart()
     {
-        isGive = true;
+        isGiveFat = true;
         StopCoroutine("WaitGiveFlowerToFat");
         StartCoroutine("WaitGiveFlowerToFat");
     }
     public void GiveFlowerToFatEnd()
     {
-        isGive = false;
+        isGiveFat = false;
     }
     IEnumerator WaitGiveFlowerToFat()
     {
-        while (isGive)
+        while (isGiveFat)
         {
             // Same rules as the lovely princess: a cap of level 15, progress up to 100, and one
             // flower per 0.1 seconds.
@@ -210,17 +212,17 @@ public class PrincessUI : MonoBehaviour
     #region 给魅惑公主送花
     public void GiveFlowerToSeductiveStart()
     {
-        isGive = true;
+        isGiveSeductive = true;
         StopCoroutine("WaitGiveFlowerToSeductive");
         StartCoroutine("WaitGiveFlowerToSeductive");
     }
     public void GiveFlowerToSeductiveEnd()
     {
-        isGive = false;
+        isGiveSeductive = false;
     }
     IEnumerator WaitGiveFlowerToSeductive()
     {
-        while (isGive)
+        while (isGiveSeductive)
         {
             // Same rules as the lovely princess: a cap of level 15, progress up to 100, and one
             // flower per 0.1 seconds.
@@ -376,8 +378,9 @@ public class PrincessUI : MonoBehaviour
     }
     private IEnumerator WaitShowTips()
     {
-        // The tip hides after 1 second. Repeated tips each start their own hide timer.
-        yield return new WaitForSeconds(1);
+        // The tip hides after 1 real second, also while the time scale is 0. Repeated tips each
+        // start their own hide timer.
+        yield return new WaitForSecondsRealtime(1);
         TipsPanel.DOScale(Vector3.zero, 0.2f).SetUpdate(true).SetEase(Ease.InBack);
     }
 }

@@ -31,7 +31,7 @@ public class ShopUI : MonoBehaviour
     /// </summary>
     public void OpenShopPanel()
     {
-        ShopPanel.DOScale(Vector2.one, 0.3f).SetEase(Ease.OutBack);
+        ShopPanel.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack);
     }
     /// <summary>
     /// 关闭面板

@@ -55,9 +55,8 @@ public class TipsManager : MonoSingleton<TipsManager> {
         }
         tips.text = text;
         
-        tips.DOFade(0, 2).SetUpdate(true).SetEase(Ease.InCubic);
-        // Removed after 2 seconds, when both fades end.
-        Destroy(go, 2);
+        // Removed after 2 unscaled seconds, when both fades end.
+        tips.DOFade(0, 2).SetUpdate(true).SetEase(Ease.InCubic).OnComplete(() => Destroy(go));
 
     }
 

@@ -246,6 +246,16 @@ public class PlayTests : SceneTest
         Run("wait 0.5");
         Assert.Equal(10, Hero.Life);
         Assert.Equal("0", TextAt("LevelUI/SkillStateLovelyTimesText"));
+
+        // Hits taken under the skill don't lessen the next activation.
+        Hero.Life = 2;
+        Put("monster_shieldSoldier", Hero.transform.position.x, Hero.transform.position.y);
+        Run("wait 0.5");
+        Hero.Life = 10;
+        Put("princess_lovely", Hero.transform.position.x, Hero.transform.position.y);
+        Run("wait 0.5");
+        Assert.Equal(11, Hero.Life);
+        Assert.Equal("1", TextAt("LevelUI/SkillStateLovelyTimesText"));
     }
 
     [Fact]

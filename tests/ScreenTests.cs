@@ -82,6 +82,11 @@ public class ScreenTests : SceneTest
         Assert.Equal(5, Find<PrincessUI>().LovelyFlowerSlider.value, 3);
         Assert.Equal("5", TextAt("PrincessUI/FlowerValueText"));
         Assert.Equal("95 more flowers to the next level. Now: 1 bonus lives.", TextAt("PrincessUI/LovelyInstructionText"));
+
+        // Another princess's button pressed just after the release gives only to her.
+        Run("call PrincessUI.GiveFlowerToLovelyStart", "call PrincessUI.GiveFlowerToLovelyEnd", "call PrincessUI.GiveFlowerToFatStart", "wait 0.2", "call PrincessUI.GiveFlowerToFatEnd", "wait 0.3");
+        Assert.Equal(6, Saved("skill_lovely_flower").Int);
+        Assert.Equal(3, Saved("skill_fat_flower").Int);
     }
 
     [Fact]
@@ -124,6 +129,7 @@ public class ScreenTests : SceneTest
         Run("call PrincessUI.OpenPrincessPanel", "wait 0.4", "call PrincessUI.OpenShop", "wait 0.4");
         Assert.Equal(0, At("PrincessUI/PrincessPanel").localScale.x, 3);
         Assert.Equal(1, At("ShopUI/ShopPanel").localScale.x, 3);
+        Assert.Equal(1, At("ShopUI/ShopPanel").localScale.z, 3);
         Assert.Equal("70", TextAt("Money/ShopPanelGoldText"));
 
         Run("call ShopUI.CloseShopPanel", "wait 0.4");

@@ -18,6 +18,7 @@ namespace DG.Tweening
         Ease? ease;                 // null: DOTween's default ease, OutQuad
         int loops = 1;              // -1: endless
         LoopType loopType;
+        System.Action complete;
         float elapsed;
         bool started;
 
@@ -31,6 +32,7 @@ namespace DG.Tweening
 
         public Tween SetEase(Ease ease) { this.ease = ease; return this; }
         public Tween SetUpdate(bool isIndependentUpdate) { this.isIndependentUpdate = isIndependentUpdate; return this; }
+        public Tween OnComplete(System.Action complete) { this.complete = complete; return this; }
         public Tween SetLoops(int loops, LoopType loopType = LoopType.Restart)
         {
             this.loops = loops == 0 ? 1 : loops;
@@ -69,6 +71,7 @@ namespace DG.Tweening
             {
                 dt = elapsed - duration * loops;
                 Apply(loops - 1, 1);
+                if (complete != null) complete();
                 return true;
             }
             if (loops < 0)

@@ -299,6 +299,12 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
+    // Game time has no time scale here, so real time and game time are the same.
+    public class WaitForSecondsRealtime : WaitForSeconds
+    {
+        public WaitForSecondsRealtime(float time) : base(time) { }
+    }
+
     // A running coroutine, or a method called by InvokeRepeating.
     public class Coroutine : YieldInstruction
     {
