@@ -89,7 +89,7 @@ public class EndLessMap : MonoBehaviour {
 
         // The first floor goes at the inspector's nextPosition_floor, and the loop stacks five
         // more above it.
-        lastfloor02 = (Transform)Instantiate(floor[Random.Range(0, floor.Length)]);
+        lastfloor02 = Instantiate(floor[Random.Range(0, floor.Length)]);
         lastfloor02.parent = mapParent;
         lastfloor02.localPosition = nextPosition_floor;
         floorQueue.Enqueue(lastfloor02);
@@ -98,7 +98,7 @@ public class EndLessMap : MonoBehaviour {
         // they sit at 0, 2.5, 5, 7.5, 10 and 12.5.
         for (int i = 1; i <= 5; i++)
         {
-            lastfloor01 = (Transform)Instantiate(floor[Random.Range(0, floor.Length)]);
+            lastfloor01 = Instantiate(floor[Random.Range(0, floor.Length)]);
             lastfloor01.parent = mapParent;
             //设置下一个地面的坐标
             nextPosition_floor.y += this.generateInterval;
@@ -116,14 +116,14 @@ public class EndLessMap : MonoBehaviour {
     {
         cloudQueue = new Queue<Transform>();
 
-        LastCloud02 = (Transform)Instantiate(clouds[Random.Range(0, clouds.Length)]);
+        LastCloud02 = Instantiate(clouds[Random.Range(0, clouds.Length)]);
         LastCloud02.parent = mapParent;
         LastCloud02.localPosition = nextPosition_cloud;
         cloudQueue.Enqueue(LastCloud02);
 
         for (int i = 1; i <= 5; i++)
         {
-            LastCloud01 = (Transform)Instantiate(clouds[Random.Range(0, clouds.Length)]);
+            LastCloud01 = Instantiate(clouds[Random.Range(0, clouds.Length)]);
             LastCloud01.parent = mapParent;
             //设置下一个云的坐标
             nextPosition_cloud.x = Random.Range(-10f, 10f);
@@ -137,21 +137,21 @@ public class EndLessMap : MonoBehaviour {
 
     void InitMonster()
     {
-        LastMonster01 = (Transform)Instantiate(monsters[Random.Range(0, monsters.Length)]);
+        LastMonster01 = Instantiate(monsters[Random.Range(0, monsters.Length)]);
         LastMonster01.parent = mapParent;
         LastMonster01.localPosition = nextPosition_monster;
     }
 
     void InitPrincess()
     {
-        LastPrincess01 = (Transform)Instantiate(princess[Random.Range(0, princess.Length)]);
+        LastPrincess01 = Instantiate(princess[Random.Range(0, princess.Length)]);
         LastPrincess01.parent = mapParent;
         LastPrincess01.localPosition = nextPosition_princess;
     }
 
     void InitGold()
     {
-        lastGold01 = (Transform)Instantiate(golds[Random.Range(0, golds.Length)]);
+        lastGold01 = Instantiate(golds[Random.Range(0, golds.Length)]);
         lastGold01.transform.parent = mapParent;
         lastGold01.transform.position = nextPositon_gold;
     }
@@ -168,7 +168,7 @@ public class EndLessMap : MonoBehaviour {
 
         // The marker sits at highScore * 3 in height. For example, a best score of 20 puts it at y
         // 60.
-        Transform preObject = (Transform)Instantiate(historyScore, new Vector3(x_Chord, highScore * 3, historyScore.position.z), Quaternion.identity);
+        Transform preObject = Instantiate(historyScore, new Vector3(x_Chord, highScore * 3, historyScore.position.z), Quaternion.identity);
         preObject.parent = mapParent;
     }
 	
@@ -227,7 +227,7 @@ public class EndLessMap : MonoBehaviour {
 
     private void GenerateFloor()
     {
-        lastfloor01 = (Transform)Instantiate(floor[Random.Range(0, floor.Length)]);
+        lastfloor01 = Instantiate(floor[Random.Range(0, floor.Length)]);
         
 
         //设置下一个地面的坐标
@@ -241,7 +241,7 @@ public class EndLessMap : MonoBehaviour {
 
     private void GenerateCloud()
     {
-        LastCloud01 = (Transform)Instantiate(clouds[Random.Range(0, clouds.Length)]);
+        LastCloud01 = Instantiate(clouds[Random.Range(0, clouds.Length)]);
         //设置下一个云的坐标
         nextPosition_cloud.x = Random.Range(-10f, 10f);
         nextPosition_cloud.y += Random.Range(0f, 15f);
@@ -254,7 +254,7 @@ public class EndLessMap : MonoBehaviour {
 
     private void GenerateMonster()
     {
-        LastMonster01 = (Transform)Instantiate(monsters[Random.Range(0, monsters.Length)]);
+        LastMonster01 = Instantiate(monsters[Random.Range(0, monsters.Length)]);
         // Monsters, princesses and gold are placed relative to the floor just generated, so
         // GenerateFloor must run before them.
         nextPosition_monster.y = nextPosition_floor.y + 0.4f;
@@ -264,7 +264,7 @@ public class EndLessMap : MonoBehaviour {
 
     private void GeneratePrincess()
     {
-        LastPrincess01 = (Transform)Instantiate(princess[Random.Range(0, princess.Length)]);
+        LastPrincess01 = Instantiate(princess[Random.Range(0, princess.Length)]);
         nextPosition_princess.y = nextPosition_floor.y + 0.5f;
         LastPrincess01.parent = mapParent;
         LastPrincess01.localPosition = nextPosition_princess;
@@ -272,7 +272,7 @@ public class EndLessMap : MonoBehaviour {
 
     private void GenerateGold()
     {
-        lastGold01 = (Transform)Instantiate(golds[Random.Range(0, golds.Length)]);
+        lastGold01 = Instantiate(golds[Random.Range(0, golds.Length)]);
 
         // Gold gets a random x in -1.6..1.6 and sits 1.1 above the newest floor. It keeps its
         // preset z.

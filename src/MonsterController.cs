@@ -96,7 +96,7 @@ public class MonsterController : MonoBehaviour {
         // The repeating attacks keep running but spawn nothing while the game is not started.
         if (Golbal.IsGameStart)
         {
-            GameObject effect = Instantiate(effect_masterAttack, v_attack.position, Quaternion.identity) as GameObject;
+            GameObject effect = Instantiate(effect_masterAttack, v_attack.position, Quaternion.identity);
             float targetPos = 0;
             float transPos = trans.position.x;
             // The projectile travels 10 units ahead in the facing direction over 3 s.
@@ -107,7 +107,7 @@ public class MonsterController : MonoBehaviour {
 
 	private void ThrowSoldierAttack(){
         if (Golbal.IsGameStart) { 
-		GameObject effect = Instantiate (effect_throwSoldierAttack, v_attack.position, Quaternion.identity) as GameObject;
+		GameObject effect = Instantiate (effect_throwSoldierAttack, v_attack.position, Quaternion.identity);
 		effect.GetComponent<Rigidbody2D> ().AddTorque (Random.Range (-360, 360));
         }
     }

@@ -314,7 +314,7 @@ public class PlayerController : MonoBehaviour
                             lovelySkillTimes = timeLovelySkill;
                             MonoSingleton<LevelManager>.Instance.SkillStateLovelyEnable(timeLovelySkill);
                             HealthCalculation(timeLovelySkill);
-                            effectLovelySkill = Instantiate(effect_lovelySKill, TheHero.position, Quaternion.identity) as GameObject;
+                            effectLovelySkill = Instantiate(effect_lovelySKill, TheHero.position, Quaternion.identity);
                             effectLovelySkill.transform.parent = TheHero;
                         }
                         break;
@@ -381,7 +381,7 @@ public class PlayerController : MonoBehaviour
         // seconds in which monsters die on contact.
         IsSeductiveSkill = true;
         IsSeductiveSkillTime = true;        
-        effectSeductiveSKill = Instantiate(effect_seductiveSkill, TheHero.position, Quaternion.Euler(90, 0, 0)) as GameObject;
+        effectSeductiveSKill = Instantiate(effect_seductiveSkill, TheHero.position, Quaternion.Euler(90, 0, 0));
         effectSeductiveSKill.transform.parent = TheHero;
 
         yield return new WaitForSeconds(1f);
@@ -401,7 +401,7 @@ public class PlayerController : MonoBehaviour
 
         //持续时间
         MonoSingleton<LevelManager>.Instance.SkillStateSeductiveEnable(timeSeductiveSkill);
-        effectSeductiveSKill = Instantiate(effect_seductiveSkill, TheHero.position, Quaternion.Euler(90, 0, 0)) as GameObject;
+        effectSeductiveSKill = Instantiate(effect_seductiveSkill, TheHero.position, Quaternion.Euler(90, 0, 0));
         effectSeductiveSKill.transform.parent = TheHero;
 
         // The rising phase lasts the skill time minus 2 seconds, and the last 2 seconds keep the
@@ -423,7 +423,7 @@ public class PlayerController : MonoBehaviour
         IsFatSkill = true;
         // Fat skill lasts timeFatSkill seconds from the latest touch.
         MonoSingleton<LevelManager>.Instance.SkillStateFateEnable(timeFatSkill);
-        effectFatSkill = Instantiate(effect_fatSKill, TheHero.position, Quaternion.Euler(270, 0, 0)) as GameObject;
+        effectFatSkill = Instantiate(effect_fatSKill, TheHero.position, Quaternion.Euler(270, 0, 0));
         effectFatSkill.transform.parent = TheHero;
         yield return new WaitForSeconds(timeFatSkill);
         IsFatSkill = false;
