@@ -97,10 +97,9 @@ public class MonsterController : MonoBehaviour {
         if (Golbal.IsGameStart)
         {
             GameObject effect = Instantiate(effect_masterAttack, v_attack.position, Quaternion.identity);
-            float targetPos = 0;
             float transPos = trans.position.x;
             // The projectile travels 10 units ahead in the facing direction over 3 s.
-            targetPos = (directionValue > 0) ? transPos + 10 : transPos - 10;
+            float targetPos = (directionValue > 0) ? transPos + 10 : transPos - 10;
             effect.transform.DOLocalMoveX(targetPos, 3).SetEase(Ease.Linear);
         }
 	}
