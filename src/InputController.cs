@@ -50,7 +50,7 @@ public class InputController : MonoBehaviour, IPointerDownHandler
         effect_magicianJump = Resources.Load("effect/effect_magicianJump") as GameObject;
     }
 
-    public void OnPointerDown(PointerEventData eventDate)
+    public void OnPointerDown(PointerEventData eventData)
     {
         switch (mHeroType)
         {
@@ -68,7 +68,7 @@ public class InputController : MonoBehaviour, IPointerDownHandler
                 if (jumpTimes > 0)
                 {
                     jumpTimes--;
-                    mHero.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 9);
+                    mHero.GetComponent<Rigidbody2D>().velocity = jumpVelocity;
                     AudioController.Play("jump");
                 }
 
@@ -76,7 +76,7 @@ public class InputController : MonoBehaviour, IPointerDownHandler
             //肥嘟嘟
             case "flappy":
                 // This hero has no ground check or jump counter, so every tap jumps.
-                mHero.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 9);
+                mHero.GetComponent<Rigidbody2D>().velocity = jumpVelocity;
                 AudioController.Play("jump");
                 break;
             //黑猫法师

@@ -20,7 +20,7 @@ public class PlaySound : MonoBehaviour,IPointerClickHandler  {
         }
 	}
 
-    public void OnPointerClick(PointerEventData enevtDate)
+    public void OnPointerClick(PointerEventData eventData)
     {
 
         if (type == Type.click)

@@ -98,12 +98,12 @@ public class PrincessUI : MonoBehaviour
                 flowerValue = DateBase.db.SelectKey<DateBase.Date>("dates", "flower").Int;
                 if (flowerValue > 0)
                 {
-                    int _i = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_lovely_flower").Int;
+                    int _progress = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_lovely_flower").Int;
 
                     // Progress fills to 100. The flower given at 100 does not add progress; it
                     // raises the level, copies that level's stored value into the skill's duration
                     // key, and resets progress to 0. So each level takes 101 flowers.
-                    if (_i >= 100)
+                    if (_progress >= 100)
                     {
                         _levelID = _levelID + 1;
                         DateBase.db.Update<DateBase.Date>("dates", new DateBase.Date() { Name = "skill_lovely_level_ID", Int = _levelID });
@@ -118,8 +118,8 @@ public class PrincessUI : MonoBehaviour
                     }
                     else
                     {
-                        _i = _i + 1;
-                        DateBase.db.Update<DateBase.Date>("dates", new DateBase.Date { Name = "skill_lovely_flower", Int = _i });
+                        _progress = _progress + 1;
+                        DateBase.db.Update<DateBase.Date>("dates", new DateBase.Date { Name = "skill_lovely_flower", Int = _progress });
                     }
                     RefreshLovelyProbility();
 
@@ -168,9 +168,9 @@ public class PrincessUI : MonoBehaviour
                 flowerValue = DateBase.db.SelectKey<DateBase.Date>("dates", "flower").Int;
                 if (flowerValue > 0)
                 {
-                    int _i = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_fat_flower").Int;
+                    int _progress = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_fat_flower").Int;
 
-                    if (_i >= 100)
+                    if (_progress >= 100)
                     {
                         _levelID = _levelID + 1;
                         DateBase.db.Update<DateBase.Date>("dates", new DateBase.Date() { Name = "skill_fat_level_ID", Int = _levelID });
@@ -183,8 +183,8 @@ public class PrincessUI : MonoBehaviour
                     }
                     else
                     {
-                        _i = _i + 1;
-                        DateBase.db.Update<DateBase.Date>("dates", new DateBase.Date { Name = "skill_fat_flower", Int = _i });
+                        _progress = _progress + 1;
+                        DateBase.db.Update<DateBase.Date>("dates", new DateBase.Date { Name = "skill_fat_flower", Int = _progress });
                     }
                     RefreshFatProbility();
 
@@ -232,9 +232,9 @@ public class PrincessUI : MonoBehaviour
                 flowerValue = DateBase.db.SelectKey<DateBase.Date>("dates", "flower").Int;
                 if (flowerValue > 0)
                 {
-                    int _i = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_seductive_flower").Int;
+                    int _progress = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_seductive_flower").Int;
 
-                    if (_i >= 100)
+                    if (_progress >= 100)
                     {
                         _levelID = _levelID + 1;
                         DateBase.db.Update<DateBase.Date>("dates", new DateBase.Date() { Name = "skill_seductive_level_ID", Int = _levelID });
@@ -247,8 +247,8 @@ public class PrincessUI : MonoBehaviour
                     }
                     else
                     {
-                        _i = _i + 1;
-                        DateBase.db.Update<DateBase.Date>("dates", new DateBase.Date { Name = "skill_seductive_flower", Int = _i });
+                        _progress = _progress + 1;
+                        DateBase.db.Update<DateBase.Date>("dates", new DateBase.Date { Name = "skill_seductive_flower", Int = _progress });
                     }
                     RefreshSeductiveProbility();
 
@@ -281,7 +281,7 @@ public class PrincessUI : MonoBehaviour
     /// </summary>
     private void RefreshLovelyProbility()
     {
-        int _i = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_lovely_flower").Int;
+        int _progress = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_lovely_flower").Int;
         int _levelID = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_lovely_level_ID").Int;
         int _levelValue = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_lovely_level_" + _levelID).Int;
 
@@ -297,8 +297,8 @@ public class PrincessUI : MonoBehaviour
         {
             // Format arguments: {0} is the remaining flowers and {1} is the level value. The
             // localized text must match this order.
-            LovelyInstructionText.text = string.Format(LanguageManager.Instance.GetTextValue("公主升级.可爱小公主"), 100 - _i, _levelValue);
-            LovelyFlowerSlider.value = _i;
+            LovelyInstructionText.text = string.Format(LanguageManager.Instance.GetTextValue("公主升级.可爱小公主"), 100 - _progress, _levelValue);
+            LovelyFlowerSlider.value = _progress;
         }
         
     }
@@ -308,7 +308,7 @@ public class PrincessUI : MonoBehaviour
     /// </summary>
     private void RefreshFatProbility()
     {
-        int _i = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_fat_flower").Int;
+        int _progress = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_fat_flower").Int;
 
         int _levelID = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_fat_level_ID").Int;
         int _levelValue = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_fat_level_" + _levelID).Int;
@@ -320,8 +320,8 @@ public class PrincessUI : MonoBehaviour
         }
         else
         {
-            FatInstructionText.text = string.Format(LanguageManager.Instance.GetTextValue("公主升级.胖公主"), 100 - _i, _levelValue);
-            FatFlowerSlider.value = _i;
+            FatInstructionText.text = string.Format(LanguageManager.Instance.GetTextValue("公主升级.胖公主"), 100 - _progress, _levelValue);
+            FatFlowerSlider.value = _progress;
         }
 
     }
@@ -331,7 +331,7 @@ public class PrincessUI : MonoBehaviour
     /// </summary>
     private void RefreshSeductiveProbility()
     {
-        int _i = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_seductive_flower").Int;
+        int _progress = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_seductive_flower").Int;
 
         int _levelID = DateBase.db.SelectKey<DateBase.Date>("dates", "skill_seductive_level_ID").Int;
         int _levelValue =DateBase.db.SelectKey<DateBase.Date>("dates", "skill_seductive_level_" + _levelID).Int;
@@ -343,8 +343,8 @@ public class PrincessUI : MonoBehaviour
         }
         else
         {
-            SeductiveInstructionText.text = string.Format(LanguageManager.Instance.GetTextValue("公主升级.妖媚公主"), 100 - _i, _levelValue);
-            SeductiveFlowerSlider.value = _i;
+            SeductiveInstructionText.text = string.Format(LanguageManager.Instance.GetTextValue("公主升级.妖媚公主"), 100 - _progress, _levelValue);
+            SeductiveFlowerSlider.value = _progress;
         }
     }
     

@@ -70,9 +70,9 @@ public class SoundSetup : MonoBehaviour {
     {
         // Both "music" and "audio" records must already exist in "dates"; this reads them without
         // checking.
-        bool a= DateBase.db.SelectKey<DateBase.Date>("dates","music").Bool;
+        bool isMusicOn= DateBase.db.SelectKey<DateBase.Date>("dates","music").Bool;
 
-        if (a)
+        if (isMusicOn)
         {
             musicToggle.isOn = true;
             AudioController.SetCategoryVolume("Music", 1);
@@ -83,9 +83,9 @@ public class SoundSetup : MonoBehaviour {
             AudioController.SetCategoryVolume("Music", 0);
         }
 
-        bool b = DateBase.db.SelectKey<DateBase.Date>("dates", "audio").Bool;
+        bool isSoundOn = DateBase.db.SelectKey<DateBase.Date>("dates", "audio").Bool;
 
-        if (b)
+        if (isSoundOn)
         {
             soundToggle.isOn = true;
             AudioController.SetCategoryVolume("SFX", 1);
