@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1-13 of ../shared/JOBS.md, driven as the player drives them, and the rules they rest on.
+// A run of play, driven as the player drives it, and the rules it rests on.
 public class PlayTests : SceneTest
 {
     static int Count<T>() where T : Object { return Object.FindObjectsOfType(typeof(T)).Length; }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 14-23: the hero, princess, shop, money, sound and ad screens, the setup panel, banner tips,
+// The hero, princess, shop, money, sound and ad screens, the setup panel, banner tips,
 // button sounds and helpers, driven through the player's commands.
 public class ScreenTests : SceneTest
 {
